@@ -9,9 +9,13 @@ partial class Module1
     }
 
     public delegate void callback();
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     public delegate void mousefunc(int button, int state, int x, int y);
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     public delegate void motionfunc(int x, int y);
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     public delegate void specialfunc(int key, int x, int y);
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     public delegate void keyboardfunc(byte key, int x, int y);
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
