@@ -323,22 +323,22 @@ partial class Module1
             x_angle = (float)(x_angle + (x - press_x) / 5.0);
             if (x_angle > 180)
             {
-                x_angle = (float)(x_angle - 360);
+                x_angle = x_angle - 360;
             }
             else if (x_angle < -180)
             {
-                x_angle = (float)(x_angle + 360);
+                x_angle = x_angle + 360;
             }
             press_x = x;
 
             y_angle = (float)(y_angle + (y - press_y) / 5.0);
             if (y_angle > 180)
             {
-                y_angle = (float)(y_angle - 360);
+                y_angle = y_angle - 360;
             }
             else if (y_angle < -180)
             {
-                y_angle = (float)(y_angle + 360);
+                y_angle = y_angle + 360;
             }
             press_y = y;
         }
