@@ -358,9 +358,7 @@ partial class Module1
     internal static void arrowkey(int key, int x, int y)
     {
 
-        int k = key;
-        k = k - 100;
-        switch (k)
+        switch (key - 100)
         {
             case 0:
                 cx = cx - 1;
