@@ -8,163 +8,163 @@ partial class Module1
     public static extern void glLoadIdentity();
 
     [DllImport("MSVCR80D.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl, EntryPoint = "sin"), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern double sin([In] double p0);
+    public static extern double sin([In] double x);
 
     [DllImport("MSVCR80D.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl, EntryPoint = "exit"), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void exit([In] int p0);
+    public static extern void exit([In] int status);
 
     [DllImport("glu32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public unsafe static extern int gluBuild2DMipmaps([In] uint p0, [In] int p1, [In] int p2, [In] int p3, [In] uint p4, [In] uint p5, [In] void* p6);
+    public unsafe static extern int gluBuild2DMipmaps([In] uint target, [In] int internalFormat, [In] int width, [In] int height, [In] uint format, [In] uint type, [In] void* data);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glColor3f([In] float p0, [In] float p1, [In] float p2);
+    public static extern void glColor3f([In] float red, [In] float green, [In] float blue);
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     public static extern void glutPostRedisplay();
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glutInitWindowSize([In] int p0, [In] int p1);
+    public static extern void glutInitWindowSize([In] int width, [In] int height);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public unsafe static extern void glGenTextures([In] int p0, [In, Out] uint* p1);
+    public unsafe static extern void glGenTextures([In] int n, [In, Out] uint* textures);
 
     [DllImport("freeglut.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     public static extern void glutMainLoop();
 
     [DllImport("MSVCR80D.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl, EntryPoint = "fclose"), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public unsafe static extern int fclose([In] _iobuf* p0);
+    public unsafe static extern int fclose([In] _iobuf* stream);
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glutDestroyWindow([In] int p0);
+    public static extern void glutDestroyWindow([In] int win);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glEnable([In] uint p0);
+    public static extern void glEnable([In] uint cap);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public unsafe static extern void glLightfv([In] uint p0, [In] uint p1, [In] float* p2);
+    public unsafe static extern void glLightfv([In] uint light, [In] uint pname, [In] float* @params);
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glutSolidSphere([In] double p0, [In] int p1, [In] int p2);
+    public static extern void glutSolidSphere([In] double radius, [In] int slices, [In] int stacks);
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern int glutCreateSubWindow([In] int p0, [In] int p1, [In] int p2, [In] int p3, [In] int p4);
+    public static extern int glutCreateSubWindow([In] int win, [In] int x, [In] int y, [In] int width, [In] int height);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glTranslatef([In] float p0, [In] float p1, [In] float p2);
+    public static extern void glTranslatef([In] float x, [In] float y, [In] float z);
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public unsafe static extern void glutInit([In, Out] int* p0, [In, Out] sbyte** p1);
+    public unsafe static extern void glutInit([In, Out] int* argcp, [In, Out] sbyte** argv);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glMatrixMode([In] uint p0);
+    public static extern void glMatrixMode([In] uint mode);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glTexEnvf([In] uint p0, [In] uint p1, [In] float p2);
+    public static extern void glTexEnvf([In] uint target, [In] uint pname, [In] float param);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glVertex3f([In] float p0, [In] float p1, [In] float p2);
+    public static extern void glVertex3f([In] float x, [In] float y, [In] float z);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glScalef([In] float p0, [In] float p1, [In] float p2);
+    public static extern void glScalef([In] float x, [In] float y, [In] float z);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glBlendFunc([In] uint p0, [In] uint p1);
+    public static extern void glBlendFunc([In] uint sfactor, [In] uint dfactor);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glRotatef([In] float p0, [In] float p1, [In] float p2, [In] float p3);
+    public static extern void glRotatef([In] float angle, [In] float x, [In] float y, [In] float z);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     public static extern void glPushMatrix();
 
     [DllImport("MSVCR80D.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl, EntryPoint = "fread"), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public unsafe static extern uint fread([In] void* p0, [In] uint p1, [In] uint p2, [In] _iobuf* p3);
+    public unsafe static extern uint fread([In] void* ptr, [In] uint size, [In] uint nmemb, [In] _iobuf* stream);
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glutInitDisplayMode([In] uint p0);
+    public static extern void glutInitDisplayMode([In] uint mode);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     public static extern void glPopMatrix();
 
     [DllImport("MSVCR80D.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl, EntryPoint = "fopen"), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public unsafe static extern _iobuf* fopen([In, Out] sbyte* p0, [In, Out] sbyte* p1);
+    public unsafe static extern _iobuf* fopen([In, Out] sbyte* filename, [In, Out] sbyte* mode);
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glutWireTeapot([In] double p0);
+    public static extern void glutWireTeapot([In] double size);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glColor4f([In] float p0, [In] float p1, [In] float p2, [In] float p3);
+    public static extern void glColor4f([In] float red, [In] float green, [In] float blue, [In] float alpha);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glShadeModel([In] uint p0);
+    public static extern void glShadeModel([In] uint mode);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glBegin([In] uint p0);
+    public static extern void glBegin([In] uint mode);
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     public static extern void glutSwapBuffers();
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glutWireCube([In] double p0);
+    public static extern void glutWireCube([In] double size);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glDisable([In] uint p0);
+    public static extern void glDisable([In] uint cap);
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glutSolidCone([In] double p0, [In] double p1, [In] int p2, [In] int p3);
+    public static extern void glutSolidCone([In] double @base, [In] double height, [In] int slices, [In] int stacks);
 
     [DllImport("glu32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void gluLookAt([In] double p0, [In] double p1, [In] double p2, [In] double p3, [In] double p4, [In] double p5, [In] double p6, [In] double p7, [In] double p8);
+    public static extern void gluLookAt([In] double eyeX, [In] double eyeY, [In] double eyeZ, [In] double centerX, [In] double centerY, [In] double centerZ, [In] double upX, [In] double upY, [In] double upZ);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glBindTexture([In] uint p0, [In] uint p1);
+    public static extern void glBindTexture([In] uint target, [In] uint texture);
 
     [DllImport("glu32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void gluPerspective([In] double p0, [In] double p1, [In] double p2, [In] double p3);
+    public static extern void gluPerspective([In] double fovy, [In] double aspect, [In] double zNear, [In] double zFar);
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glutWireCone([In] double p0, [In] double p1, [In] int p2, [In] int p3);
+    public static extern void glutWireCone([In] double @base, [In] double height, [In] int slices, [In] int stacks);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     public static extern void glEnd();
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glutWireSphere([In] double p0, [In] int p1, [In] int p2);
+    public static extern void glutWireSphere([In] double radius, [In] int slices, [In] int stacks);
 
     [DllImport("MSVCR80D.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl, EntryPoint = "malloc"), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public unsafe static extern void* malloc([In] uint p0);
+    public unsafe static extern void* malloc([In] uint size);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glTexCoord2f([In] float p0, [In] float p1);
+    public static extern void glTexCoord2f([In] float s, [In] float t);
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glutSolidTeapot([In] double p0);
+    public static extern void glutSolidTeapot([In] double size);
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public unsafe static extern int glutCreateWindow([In, Out] sbyte* p0);
+    public unsafe static extern int glutCreateWindow([In, Out] sbyte* title);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glTexParameterf([In] uint p0, [In] uint p1, [In] float p2);
+    public static extern void glTexParameterf([In] uint target, [In] uint pname, [In] float param);
 
     [DllImport("MSVCR80D.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl, EntryPoint = "free"), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public unsafe static extern void free([In] void* p0);
+    public unsafe static extern void free([In] void* ptr);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glClearColor([In] float p0, [In] float p1, [In] float p2, [In] float p3);
+    public static extern void glClearColor([In] float red, [In] float green, [In] float blue, [In] float alpha);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glClear([In] uint p0);
+    public static extern void glClear([In] uint mask);
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glutSolidCube([In] double p0);
+    public static extern void glutSolidCube([In] double size);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public unsafe static extern void glMaterialfv([In] uint p0, [In] uint p1, [In] float* p2);
+    public unsafe static extern void glMaterialfv([In] uint face, [In] uint pname, [In] float* @params);
 
     [DllImport("opengl32.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public unsafe static extern void glDeleteTextures([In] int p0, [In] uint* p1);
+    public unsafe static extern void glDeleteTextures([In] int n, [In] uint* textures);
 
     [DllImport("KERNEL32.DLL", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void Sleep([In] uint p0);
+    public static extern void Sleep([In] uint dwMilliseconds);
 
     internal static void animate()
     {

@@ -19,22 +19,22 @@ partial class Module1
     public delegate void keyboardfunc(byte key, int x, int y);
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glutDisplayFunc([In] callback p0);
+    public static extern void glutDisplayFunc([In] callback func);
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glutIdleFunc([In] callback p0);
+    public static extern void glutIdleFunc([In] callback func);
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glutMouseFunc([In] mousefunc p0);
+    public static extern void glutMouseFunc([In] mousefunc func);
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glutMotionFunc([In] motionfunc p0);
+    public static extern void glutMotionFunc([In] motionfunc func);
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glutSpecialFunc([In] specialfunc p0);
+    public static extern void glutSpecialFunc([In] specialfunc func);
 
     [DllImport("freeglut.dll", SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void glutKeyboardFunc([In] keyboardfunc p0);
+    public static extern void glutKeyboardFunc([In] keyboardfunc func);
 
     internal static int turn, wireframe, xform_mode, press_x, press_y;
     internal static float x_angle, y_angle, scale_size = 1;
