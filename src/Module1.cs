@@ -8,6 +8,7 @@ partial class Module1
     {
     }
 
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     public delegate void callback();
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     public delegate void mousefunc(int button, int state, int x, int y);
